@@ -33,7 +33,7 @@ namespace UnityEngine {
 			routines.RemoveAll(due.Contains);
 			foreach (var r in due)
 				if (!r.owner.destroyed) Resume(r.owner, r.body);
-			foreach (Object o in doomed.ToList()) Remove(o);
+			foreach (Object o in doomed) Remove(o);
 			doomed.Clear();
 			routines.RemoveAll(r => r.owner.destroyed);
 			if (loadRequested) {
