@@ -132,7 +132,7 @@ public class Ray : MonoBehaviour {
 		// The gradient is copied and reassigned because editing the returned keys does not alter
 		// the line.
 		line.colorGradient = new Gradient() { colorKeys = line.colorGradient.colorKeys, alphaKeys = c, mode = GradientMode.Blend };
-		line.widthMultiplier = shooting ? 1f : 0.4f;
+		line.widthMultiplier = shooting ? lineWidthOnShoot : lineWithOnAim;
 	}
 
 	// Ocultar el rayo

@@ -148,7 +148,11 @@ public class GameTests {
 	public void ShotFreezesTheLineWithCollidersThenCharges() {
 		Character p1 = Match()[0];
 		Ray r = RayOf(p1);
+		LineRenderer line = r.GetComponent<LineRenderer>();
+		Assert.Equal(r.lineWithOnAim, line.widthMultiplier);
+		r.lineWidthOnShoot = 2;
 		Host.Play("1 Fire1");
+		Assert.Equal(2f, line.widthMultiplier);
 		Vector3[] shot = Points(r);
 		Transform colliders = r.transform.GetChild(0);
 		Assert.True(r.IsShooting);
@@ -162,7 +166,7 @@ public class GameTests {
 		Host.Play("2");
 		Assert.False(r.IsShooting || r.Show);
 		Assert.Equal(0, colliders.childCount);
-		Assert.Equal(0f, r.GetComponent<LineRenderer>().colorGradient.alphaKeys[0].alpha);
+		Assert.Equal((0f, r.lineWithOnAim), (line.colorGradient.alphaKeys[0].alpha, line.widthMultiplier));
 		// Fire while charging does nothing.
 		Host.Play("1 Fire1");
 		Assert.False(r.IsShooting);
