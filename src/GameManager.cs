@@ -255,9 +255,6 @@ public class GameManager : MonoBehaviour {
 
 			Destroy(player1.gameObject);
 			Destroy(player2.gameObject);
-
-			Destroy(player1.gameObject);
-			Destroy(player2.gameObject);
 			// Start or Return returns to character selection.
 			while(!Input.GetButtonDown("Start") && !Input.GetKeyDown(KeyCode.Return)) {
 				yield return null;

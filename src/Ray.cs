@@ -154,8 +154,7 @@ public class Ray : MonoBehaviour {
 			newBox.transform.parent = collidersRoot;
 			newBox.gameObject.layer = gameObject.layer;
 			newBox.gameObject.tag = colliderTag;
-			newBox.transform.parent = this.collidersRoot;
-			newBox.transform.rotation = Quaternion.LookRotation (d);;
+			newBox.transform.rotation = Quaternion.LookRotation (d);
 			Vector3 boxSize = newBox.size;
 			boxSize.z = Mathf.Abs(Vector3.Distance (p, prevPoint));
 			boxSize.x = 0.3f;
