@@ -170,7 +170,7 @@ public class Character : MonoBehaviour {
 		if(myRay != null) {
 			Destroy(myRay);
 		}
-		myRay = Instantiate(rayPrefab) as Ray;
+		myRay = Instantiate(rayPrefab);
 		myRay.GetComponent<LineRenderer>().material.mainTexture = rayTexture;
 		myRay.initialPosition = shootPoint;
 		myRay.rayDir = rayDir;

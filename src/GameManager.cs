@@ -193,13 +193,13 @@ public class GameManager : MonoBehaviour {
 			if(player2 != null) 
 				Destroy (player2);
 
-			player1 = Instantiate(players[currentP1Head].prefab) as Character;
+			player1 = Instantiate(players[currentP1Head].prefab);
 
 			setPlayerControls(player1, 1);
 			
 			player1.transform.position = player1InitialPos.position;
 
-			player2 = Instantiate(players[currentP2Head].prefab) as Character;
+			player2 = Instantiate(players[currentP2Head].prefab);
 
 			setPlayerControls(player2, 2);
 
